@@ -43,6 +43,11 @@ namespace Ixtelin.SystemOptimize
         Scanned,
 
         /// <summary>
+        /// 系统扫描完成，所有项目都已优化
+        /// </summary>
+        AllOptimized,
+
+        /// <summary>
         /// 系统优化器正在执行优化操作
         /// </summary>
         Optimizing,

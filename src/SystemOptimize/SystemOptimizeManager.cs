@@ -564,6 +564,7 @@ namespace Ixtelin.SystemOptimize
                 case SystemOptimizeStates.NotScan:
                 case SystemOptimizeStates.StartScannFailed:
                 case SystemOptimizeStates.Scanned:
+                case SystemOptimizeStates.AllOptimized:
                 case SystemOptimizeStates.StartOptimizeFailed:
                 case SystemOptimizeStates.Optimized:
                 case SystemOptimizeStates.RestoreFailed:
@@ -579,6 +580,7 @@ namespace Ixtelin.SystemOptimize
             switch(this.State)
             {
                 case SystemOptimizeStates.Scanned:
+                case SystemOptimizeStates.AllOptimized:
                 case SystemOptimizeStates.StartOptimizeFailed:
                 case SystemOptimizeStates.Optimized:
                 case SystemOptimizeStates.RestoreFailed:
