@@ -54,8 +54,8 @@ namespace Ixtelin.SystemOptimize.Tests
             Manager manager = this.Create(Database, config);
             ExtensionHandler handler = new ExtensionHandler();
             manager.ItemExtensionHandler = handler;
-            List<ISystemOptimizeScanProgress<SystemOptimizeCategory<SystemOptimizeItem>, SystemOptimizeItem>> progress = new List<ISystemOptimizeScanProgress<SystemOptimizeCategory<SystemOptimizeItem>, SystemOptimizeItem>>();
-            manager.ScanProgressEvent += (s, e) => progress.Add(e.ProgressInfo);
+            ISystemOptimizeScanProgress<SystemOptimizeCategory<SystemOptimizeItem>, SystemOptimizeItem> progress = null;
+            manager.ScanProgressEvent += (s, e) => progress = e.ProgressInfo;
             await manager.InitializeAsync();
 
             await manager.ScanAsync();
@@ -65,12 +65,12 @@ namespace Ixtelin.SystemOptimize.Tests
             Assert.Equal(new[] { "Startup", "Services" }, categories.Select(c => c.Name));
             Assert.Equal("1 Updater 2 True|2 输入法 0 False|3 Indexer 1 True", Describe(manager));
             Assert.Equal(new[] { "Startup/Updater", "Startup/输入法", "Services/Indexer" }, handler.Scanned);
-            Assert.Equal(1.0d, progress.Last().Percentage);
-            Assert.Equal(3, progress.Last().ScannedTotalCount);
-            Assert.Equal(2, progress.Last().ScannedNeedOptimizeCount);
+            Assert.Equal(1.0d, progress.Percentage);
+            Assert.Equal(3, progress.ScannedTotalCount);
+            Assert.Equal(2, progress.ScannedNeedOptimizeCount);
 
             manager.Dispose();
-            Manager optimized = this.Create("Startup Updater 1 0\n", null, "optimized.db");
+            Manager optimized = this.Create("Startup Updater 1 0\n");
             await optimized.InitializeAsync();
             await optimized.ScanAsync();
             Assert.Equal(SystemOptimizeStates.AllOptimized, optimized.State);
@@ -188,9 +188,9 @@ namespace Ixtelin.SystemOptimize.Tests
             Assert.Equal(3, next.GetItems().Sum(c => c.Items.Count));
         }
 
-        private Manager Create(string database, ISystemOptimizeItemSelectionConfig config = null, string fileName = "test.db")
+        private Manager Create(string database, ISystemOptimizeItemSelectionConfig config = null)
         {
-            string file = Path.Combine(this._dir, fileName);
+            string file = Path.Combine(this._dir, "test.db");
             File.WriteAllText(file, database);
             return this.Track(new Manager(file, this._dir, config));
         }
