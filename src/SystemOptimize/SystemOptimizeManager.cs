@@ -448,8 +448,8 @@ namespace Ixtelin.SystemOptimize
             if (item.NeedOptimizeSubItemCount>0)
                 this._scanProgress.ScannedNeedOptimizeCount++;
 
-            this._scanProgress.Percentage = Math.Round((double)this._scanProgress.ScannedTotalCount / (double)totalItemCount, 3);
-            this._scanProgress.CategoryPercentage = Math.Round((double)category.Items.Count / (double)totalCategoryItemCount, 3);
+            this._scanProgress.Percentage = Math.Round((double)this._scanProgress.ScannedTotalCount / totalItemCount, 3);
+            this._scanProgress.CategoryPercentage = Math.Round((double)category.Items.Count / totalCategoryItemCount, 3);
         }
 
         private void OptimizeProgressStart(int needOptimizeCount)
@@ -469,8 +469,8 @@ namespace Ixtelin.SystemOptimize
             if (needOptimizeItemCountInCategory != 0)
             {
                 this._optimizeProgress.OptimizedCount++;
-                this._optimizeProgress.Percentage = Math.Round((double)this._optimizeProgress.OptimizedCount / (double)this._optimizeProgress.NeedOptimizeCount, 3);
-                this._optimizeProgress.CategoryPercentage = Math.Round((double)(itemIndex + 1) / (double)needOptimizeItemCountInCategory, 3);
+                this._optimizeProgress.Percentage = Math.Round((double)this._optimizeProgress.OptimizedCount / this._optimizeProgress.NeedOptimizeCount, 3);
+                this._optimizeProgress.CategoryPercentage = Math.Round((double)(itemIndex + 1) / needOptimizeItemCountInCategory, 3);
             }
             else
             {
