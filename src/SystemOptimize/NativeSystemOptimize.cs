@@ -107,7 +107,7 @@ namespace Ixtelin.SystemOptimize
 
         private List<TCategory> ParseItemsFromXml(string xml)
         {
-            List<TCategory> cs = new List<TCategory>();
+            List<TCategory> categories = new List<TCategory>();
             if (string.IsNullOrWhiteSpace(xml))
             {
                 throw new FormatException("xml is null or empty or whitespace");
@@ -160,10 +160,10 @@ namespace Ixtelin.SystemOptimize
                     category.Items.Add(item);
                 }
 
-                cs.Add(category);
+                categories.Add(category);
             }
 
-            return cs;
+            return categories;
         }
     }
 }
